@@ -259,8 +259,8 @@ public class AttributeUI : MonoBehaviour
     {
         MainHttpRequestData requestData = new MainHttpRequestData();
         requestData.id = 0;
-        requestData.time = Tools.GetTimeStamps();
-        requestData.sign = Tools.UserMd5(Tools.GetTimeStamps(),false);
+        requestData.time = Tools.Tools.GetTimeStamps();
+        requestData.sign = Tools.Tools.UserMd5(Tools.Tools.GetTimeStamps(),false);
         requestData.deviceId = SystemInfo.deviceUniqueIdentifier;
         requestData.years = 0;
         requestData.jump = null;

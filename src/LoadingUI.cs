@@ -71,7 +71,7 @@ public class LoadingUI : MonoBehaviour
         }
         slider = transform.Find("Loding/Slider").GetComponent<Slider>();
         slider.value = 0;
-        _time = Tools.GetTimeStamps();
+        _time = Tools.Tools.GetTimeStamps();
     }
 
     private void Update()
@@ -290,7 +290,7 @@ public class LoadingUI : MonoBehaviour
     /// </summary>
     void PostTalentList()
     {
-        var data = Tools.UserMd5GET();
+        var data = Tools.Tools.UserMd5GET();
 
         HttpRequest.Instance.HttpGet(new Dictionary<string, string>()
         {
@@ -307,7 +307,7 @@ public class LoadingUI : MonoBehaviour
         HttpRequest.Instance.HttpGet(new Dictionary<string, string>
         {
             {"pid", 2000001.ToString()},
-        }, callback, "", "GET");
+        }, callback, "https://api.example/app/alldata?", "GET");
 
     }
 

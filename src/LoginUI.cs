@@ -174,12 +174,11 @@ public class LoginUI : MonoBehaviour
 
     private void Init()
     {
-        // The flag here is read the other way round from MsgClassBtnCtrl: true is handled as a
-        // usable reply and false as a failure. The body is parsed twice and an absent "code" key
-        // throws.
+        // isError is true on a failed request, as in MsgClassBtnCtrl. The body is parsed twice and
+        // an absent "code" key throws.
         actionRes = delegate (bool isError, string str)
         {
-            if (isError)
+            if (!isError)
             {
                 Debug.Log(str);
                 if (JsonMapper.ToObject(str)["code"].ToString() == "1")
@@ -198,10 +197,10 @@ public class LoginUI : MonoBehaviour
     {
         HttpDataYears http = new HttpDataYears();
         http.deviceId = SystemInfo.deviceUniqueIdentifier;
-        http.time = Tools.GetTimeStamps();
+        http.time = Tools.Tools.GetTimeStamps();
         // The timestamp is read twice, so sign and time can differ if the second changes between
         // the calls.
-        http.sign = Tools.UserMd5(Tools.GetTimeStamps(), false);
+        http.sign = Tools.Tools.UserMd5(Tools.Tools.GetTimeStamps(), false);
 
         HttpRequest.Instance.HttpPost("https://api.example/app/qqurl", http, actionRes);
     }

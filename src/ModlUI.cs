@@ -245,7 +245,7 @@ public class ModlUI : MonoBehaviour
             PosLoad();
 
             obj.transform.localPosition = startPos;
-            PropBezierObj propObj = obj.GetComponent<PropBezierObj>();
+            ExperienceBezierObj propObj = obj.GetComponent<ExperienceBezierObj>();
             propObj.starPos = startPos;
             propObj.curvPos = curvePos;
             propObj.enPos = endPos;

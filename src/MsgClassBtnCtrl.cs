@@ -121,8 +121,8 @@ public class MsgClassBtnCtrl : MonoBehaviour
         http.id = _id;
         http.deviceId = SystemInfo.deviceUniqueIdentifier;
         http.liketype = _liketype;
-        http.sign = Tools.UserMd5(Tools.GetTimeStamps(), false);
-        http.time = Tools.GetTimeStamps();
+        http.sign = Tools.Tools.UserMd5(Tools.Tools.GetTimeStamps(), false);
+        http.time = Tools.Tools.GetTimeStamps();
         HttpRequest.Instance.HttpPost("https://api.example/app/like",http, HttpCallback);
     }
 

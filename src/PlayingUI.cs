@@ -48,7 +48,7 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
 
     public GameObject[] Bubble;
 
-    private PlayingPopoPool popoObj;
+    private AttAniPool popoObj;
     public Sprite[] iconFly = new Sprite[8];
 
     void Awake()
@@ -78,7 +78,7 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
         _click_bg = transform.Find("Clcik_bg").gameObject;
         strPos = transform.parent.transform.Find("StartPoint").transform;
         curPos = transform.parent.transform.Find("CurvePoint").transform;
-        popoObj = transform.GetComponent<PlayingPopoPool>();
+        popoObj = transform.GetComponent<AttAniPool>();
     }
 
     void OnEnable()
@@ -271,6 +271,7 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
                 _has._authorText.text = string.Format("来自制作者：{0}", data["author"].ToString());
                 _has._disLikeNum.text = data["dislike"].ToString();
                 _has._likeNum.text = data["like"].ToString();
+                _has._id = int.Parse(data["id"].ToString());
             }
         }
         else
@@ -294,6 +295,7 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
                 _has._authorText.text = string.Format("来自制作者：{0}", data["author"].ToString());
                 _has._disLikeNum.text = data["dislike"].ToString();
                 _has._likeNum.text = data["like"].ToString();
+                _has._id = int.Parse(data["id"].ToString());
             }
             _go.transform.Find("Ctrl/Yes_Btn").GetComponent<Button>().onClick.AddListener(ClickBtnYes);
             _go.transform.Find("Ctrl/No_Btn").GetComponent<Button>().onClick.AddListener(ClickBtnNo);
