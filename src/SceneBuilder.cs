@@ -107,13 +107,9 @@ public static class SceneBuilder
             Ui("HttpRequest", null, typeof(HttpRequest)),
             Ui("ADMgr", null, typeof(ADMgr)),
             Ui("AAkitMgr", null, typeof(AAkitMgr)),
+            Ui("UmengMgr", null, typeof(UmengMgr), typeof(UmengAndroidLifeCycleCallBack)),
         };
-        // 友盟对象 DontDestroyOnLoad，重新加载场景时已经在了，只在第一次建
-        if (GameObject.Find("UmengMgr") == null)
-        {
-            managers.Add(Ui("UmengMgr", null, typeof(UmengMgr), typeof(UmengAndroidLifeCycleCallBack)));
-            managers[6].GetComponent<UmengMgr>().PlatformId = 4; // TapTap 渠道
-        }
+        managers[6].GetComponent<UmengMgr>().PlatformId = 4; // TapTap 渠道
         GameObject canvas = Ui("Canvas", null, typeof(UIMgr));
         T = Ui("Templates", null).transform;
 
