@@ -15,7 +15,8 @@ public class AAkitMgr : MonoBehaviour
     void Awake()
     {
         Inst = this;
-        // 时间到了交给 LoginUI 处理
+        // 时间到了：统计账号登出，交给 LoginUI 处理
+        _kit.TimeLimit += () => UmengMgr.Instance.ProfileSignOff();
         _kit.TimeLimit += EventSystem.AntiAddictionKitFunc;
     }
 
@@ -31,6 +32,7 @@ public class AAkitMgr : MonoBehaviour
     {
         _kit.Login(_userAccount, userType =>
         {
+            UmengMgr.Instance.ProfileSignIn();
             if (userType == 4)
             {
                 GameMgr.Instance._gameStates = Tools.GameStates.Talent;
