@@ -49,7 +49,7 @@ namespace UnityEngine
         {
             inFrame = true;
             Time.Advance();
-            var live = Live(true);
+            var live = Live();
             foreach (var c in live)
                 if (!c.started && Running(c))
                 {
@@ -93,13 +93,13 @@ namespace UnityEngine
             return !c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
         }
 
-        /// <summary>The components of the scene in hierarchy order; activeOnly skips inactive subtrees.</summary>
-        internal static List<Component> Live(bool activeOnly)
+        /// <summary>The awoken components of the active objects, in hierarchy order.</summary>
+        internal static List<Component> Live()
         {
             var list = new List<Component>();
             void Walk(GameObject go)
             {
-                if (go.destroyed || (activeOnly && !go.activeSelf)) return;
+                if (go.destroyed || !go.activeSelf) return;
                 list.AddRange(go.comps.Where(c => !(c is Transform) && c.awoken));
                 foreach (var child in go.transform.children.ToArray()) Walk(child.gameObject);
             }
@@ -237,9 +237,10 @@ namespace UnityEngine
         public static void Pause() { Broadcast("OnApplicationPause", true); Frame(); }
         public static void Resume() { Broadcast("OnApplicationPause", false); Frame(); }
 
+        /// <summary>Application messages reach the scripts of active objects, as Unity sends them.</summary>
         internal static void Broadcast(string message, params object[] args)
         {
-            foreach (var c in Live(false)) Send(c, message, args);
+            foreach (var c in Live()) Send(c, message, args);
         }
 
         /// <summary>

@@ -119,7 +119,7 @@ namespace UnityEngine
         public static string streamingAssetsPath { get; set; }
         public static string version { get; set; } = "1.3";
 
-        /// <summary>Sends OnApplicationQuit to every live component and ends the run.</summary>
+        /// <summary>Sends OnApplicationQuit to the scripts of active objects and ends the run.</summary>
         public static void Quit()
         {
             if (Engine.HasQuit) return;
