@@ -12,7 +12,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         internal byte[] bytes = new byte[0];
-        public byte[] data { get { return bytes; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 
@@ -31,7 +30,6 @@ namespace UnityEngine.Networking
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal UnityWebRequest request;
-        public UnityWebRequest webRequest { get { return request; } }
         public override bool isDone { get { return request.isDone; } }
     }
 
@@ -39,7 +37,7 @@ namespace UnityEngine.Networking
     /// Plain file paths, file:// URIs and http:// URLs, fetched off the main thread; isDone turns true
     /// when the whole answer is in (at the latest by the next frame: see Settle).
     /// </summary>
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         private static readonly List<Task> inFlight = new List<Task>();
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
@@ -51,7 +49,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler;
         public UploadHandler uploadHandler;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         public UnityWebRequest(string url, string method)
         {
@@ -110,7 +107,6 @@ namespace UnityEngine.Networking
                     message.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
             using (var response = await client.SendAsync(message, HttpCompletionOption.ResponseHeadersRead))
             {
-                responseCode = (long)response.StatusCode;
                 Interlocked.Exchange(ref length, response.Content.Headers.ContentLength ?? 0);
                 var body = new MemoryStream();
                 var stream = await response.Content.ReadAsStreamAsync();
@@ -122,7 +118,7 @@ namespace UnityEngine.Networking
                     Interlocked.Add(ref received, n);
                 }
                 if (downloadHandler != null) downloadHandler.bytes = body.ToArray();
-                if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
             }
         }
 
@@ -148,7 +144,6 @@ namespace UnityEngine.Networking
             Task.WaitAll(tasks);
         }
 
-        public void Dispose() { }
     }
 }
 
