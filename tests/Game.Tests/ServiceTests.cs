@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -79,6 +80,7 @@ public class ServiceTests
 
         Engine.Click("Canvas/LoadFromFile");
         Assert.True(Printed("UniWebView: load sample.html"));
+        Assert.True(File.Exists(Path.Combine(Streaming, "sample.html")));
         Engine.Click("Canvas/LoadFromText");
         Assert.True(Printed("UniWebView: load html <h1>UniWebView</h1><p>Hello from a local HTML string.</p> base="));
 
