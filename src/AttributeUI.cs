@@ -260,7 +260,7 @@ public class AttributeUI : MonoBehaviour
         MainHttpRequestData requestData = new MainHttpRequestData();
         requestData.id = 0;
         requestData.time = Tools.Tools.GetTimeStamps();
-        requestData.sign = Tools.Tools.UserMd5(Tools.Tools.GetTimeStamps(),false);
+        requestData.sign = Tools.Tools.UserMd5(requestData.time,false);
         requestData.deviceId = SystemInfo.deviceUniqueIdentifier;
         requestData.years = 0;
         requestData.jump = null;
@@ -314,49 +314,48 @@ public class AttributeUI : MonoBehaviour
         witNumber.text = String.Format("{0}",wit);
         magicNumber.text = String.Format("{0}",magic);
         famNumber.text = String.Format("{0}",fam);
-        // btnInt is one timer shared by all buttons. A held button repeats only once more seconds
-        // than that attribute's floor have passed, and any repeat resets the timer for all
-        // buttons. With floor 3, a held button repeats about every 3 s.
+        // btnInt is one timer shared by all buttons. A held button repeats once more than interval
+        // (0.15 s) has passed, and any repeat resets the timer for all buttons.
         btnInt += Time.deltaTime;
 
-        if (powerMin.onPress && btnInt > expPower)
+        if (powerMin.onPress && btnInt > interval)
         {
             PowerMin();
             btnInt = 0;
         }
-        if (powerAdd.onPress && btnInt > expPower)
+        if (powerAdd.onPress && btnInt > interval)
         {
             PowerAdd();
             btnInt = 0;
         }
-        if (witMin.onPress && btnInt > expWisdom)
+        if (witMin.onPress && btnInt > interval)
         {
             WitMin();
             btnInt = 0;
         }
-        if (witAdd.onPress && btnInt > expWisdom)
+        if (witAdd.onPress && btnInt > interval)
         {
             WitAdd();
             btnInt = 0;
         }
-        if (magicMin.onPress && btnInt > expPhysique)
+        if (magicMin.onPress && btnInt > interval)
         {
             MagicMin();
             btnInt = 0;
         }
-        if (magicAdd.onPress && btnInt > expPhysique)
+        if (magicAdd.onPress && btnInt > interval)
         {
             MagicAdd();
             btnInt = 0;
 
         }
-        if (famMin.onPress && btnInt > expFamily)
+        if (famMin.onPress && btnInt > interval)
         {
             FamMin();
             btnInt = 0;
 
         }
-        if (famAdd.onPress && btnInt > expFamily)
+        if (famAdd.onPress && btnInt > interval)
         {
             FamAdd();
             btnInt = 0;

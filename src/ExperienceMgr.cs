@@ -77,7 +77,7 @@ public class ExperienceMgr : MonoBehaviour
     public void ClearConfig()
     {
         File.Delete(ConfigPath);
-        Properties.Clear();
+        Properties?.Clear();
     }
 
     public void GetCreateTime()
@@ -112,7 +112,7 @@ public class ExperienceMgr : MonoBehaviour
     public void SetExp(string value)
     {
         // 如果存档不存在就新建
-        if (Instance.Properties == null || Instance.Properties.Count == 1)
+        if (Instance.Properties == null || Instance.Properties.Count <= 1)
         {
             temp = value;
             List<string> _property = new List<string>();

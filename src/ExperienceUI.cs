@@ -384,9 +384,9 @@ public class ExperienceUI : MonoBehaviour
     /// </summary>
     private void Initialization()
     {
-        // A null list or a single entry means a first run; anything else is taken as the full
+        // A null list or at most one entry means a first run; anything else is taken as the full
         // 12-field save.
-        if (ExperienceMgr.Instance.Properties == null || ExperienceMgr.Instance.Properties.Count == 1)
+        if (ExperienceMgr.Instance.Properties == null || ExperienceMgr.Instance.Properties.Count <= 1)
         {
             resetUnmber = 1;
             nowLevel = 1;
@@ -415,11 +415,11 @@ public class ExperienceUI : MonoBehaviour
             _unUsedTime = Convert.ToDateTime(_list[10]);
             _upDateTime = Convert.ToDateTime(_list[11]);
 
-            // The refresh time moves forward by only one day, so after several days away it may
-            // still lie in the past. Refresh then happens at the next load.
-            if (resetUnmber <= 0 && DateTime.Now > _upDateTime)
+            // Once the refresh time has passed, the reset comes back and the next refresh is the
+            // coming midnight, whether or not the last reset was used.
+            if (DateTime.Now > _upDateTime)
             {
-                _upDateTime = _upDateTime.AddHours(24);
+                _upDateTime = DateTime.Today.AddHours(24);
                 resetUnmber = 1;
             }
 
@@ -550,7 +550,8 @@ public class ExperienceUI : MonoBehaviour
     private void MovePoPo()
     {
         // The four attribute buttons bob between start and target forever at different speeds. The
-        // tweens are created again on each enable.
+        // tweens are created on the first enable and keep running while the page is hidden.
+        if (powerTween != null) return;
         powerTween = powerObj.transform.DOLocalMove(new Vector3(-260, 140, 0), 1.4f);
         wisdomTween = wisdomObj.transform.DOLocalMove(new Vector3(-125, 340, 0), 1.6f);
         physiqueTween = physiqueObj.transform.DOLocalMove(new Vector3(125, 300, 0), 1.2f);

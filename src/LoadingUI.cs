@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using LitJson;
 using UnityEngine;
@@ -146,7 +147,7 @@ public class LoadingUI : MonoBehaviour
             {
                 if (res != "")
                 {
-                    var nowVersion = float.Parse(JsonMapper.ToObject(res)["data"][0]["nowresions"].ToString());
+                    var nowVersion = float.Parse(JsonMapper.ToObject(res)["data"][0]["nowresions"].ToString(), CultureInfo.InvariantCulture);
                     // A download is needed when the server is newer or the local and online byte
                     // sizes differ.
                     if (version < nowVersion || !JudgeFileLenth())
@@ -156,9 +157,8 @@ public class LoadingUI : MonoBehaviour
                         // Pauses the game behind the download prompt; GetAllData sets the time
                         // scale back to 1.
                         Time.timeScale = 0;
+                        // The new version is saved with the data, once the download has finished.
                         version = nowVersion;
-                        // The new version is saved before the download finishes.
-                        File.WriteAllText(_memoryEventData, version.ToString());
                         mod.transform.Find("SubBg/Button").GetComponent<Button>().onClick.AddListener(() =>
                         {
                             mod.SetActive(false);
@@ -200,7 +200,7 @@ public class LoadingUI : MonoBehaviour
         TalentHttpData.data.Clear();
 
         Uri uri = new Uri(Path.Combine(Application.streamingAssetsPath, "TalenList.json"));
-        UnityWebRequest request = UnityWebRequest.Get(uri);
+        using UnityWebRequest request = UnityWebRequest.Get(uri);
         yield return request.SendWebRequest();
         JsonData _jsonData = JsonMapper.ToObject(request.downloadHandler.text);
         bool state = false;
@@ -333,6 +333,7 @@ public class LoadingUI : MonoBehaviour
                 {
                     GameMgr.Instance.HttpError = true;
                     UIMgr.Instace._threadObj.SetActive(true);
+                    Invoke("GoToNextPage", 1);
                 }
             }
             else
@@ -347,6 +348,7 @@ public class LoadingUI : MonoBehaviour
     void WriteAll()
     {
         File.WriteAllText(savePath, res);
+        File.WriteAllText(_memoryEventData, version.ToString());
         var online = ReadPathFile.Instance.ReadLocalJson(savePath, "online");
         // Response size in KB, rounded up. Example: 2049 characters gives 3.
         var b = Math.Ceiling(res.Length / 1024.0);

@@ -25,14 +25,18 @@ public class LocalHTMLSceneManager : MonoBehaviour
     
     UniWebView CreateWebView()
     {
-        // The GameObject named WebView is reused, but every call adds another UniWebView component
-        // to it.
+        // The GameObject named WebView and its UniWebView component are reused, so each load
+        // replaces the page in the one view.
         GameObject webViewGameObject = GameObject.Find("WebView");
         if (webViewGameObject == null)
         {
             webViewGameObject = new GameObject("WebView");
         }
-        var webObj = webViewGameObject.AddComponent<UniWebView>();
+        var webObj = webViewGameObject.GetComponent<UniWebView>();
+        if (webObj == null)
+        {
+            webObj = webViewGameObject.AddComponent<UniWebView>();
+        }
         webObj.toolBarShow = true;
         return webObj;
     }

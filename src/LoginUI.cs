@@ -106,10 +106,11 @@ public class LoginUI : MonoBehaviour
 
     void ShowBtn()
     {
-        // Click handlers are attached only after each fade ends, so taps during the 1.5 s fade do
-        // nothing; every new fade adds one more listener to the same button.
+        // Click handlers are attached only after the first fade ends, so taps during it do nothing;
+        // each later fade replaces the handler instead of adding another.
         _button.GetComponent<Image>().DOFade(1, 1.5f).OnComplete(delegate 
         { 
+            _button.GetComponent<Button>().onClick.RemoveAllListeners();
             _button.GetComponent<Button>().onClick.AddListener(delegate 
             { 
                 // User type 4 is the value IsAuthentication treats as passing; it or the skip flag
@@ -124,6 +125,7 @@ public class LoginUI : MonoBehaviour
         });
         _strengthen.GetComponent<Image>().DOFade(1, 1.5f).OnComplete(delegate
         {
+            _strengthen.GetComponent<Button>().onClick.RemoveAllListeners();
             _strengthen.GetComponent<Button>().onClick.AddListener(delegate { UIMgr.Instace.OpenExperPage(); });
         });
 
@@ -132,6 +134,7 @@ public class LoginUI : MonoBehaviour
         {
             // _qqUrl stays null until the server reply arrives with code "1", so an early tap
             // opens a null URL.
+            _cinstell.GetComponent<Button>().onClick.RemoveAllListeners();
             _cinstell.GetComponent<Button>().onClick.AddListener(delegate { Application.OpenURL(_qqUrl); });
         });
     }
@@ -198,9 +201,7 @@ public class LoginUI : MonoBehaviour
         HttpDataYears http = new HttpDataYears();
         http.deviceId = SystemInfo.deviceUniqueIdentifier;
         http.time = Tools.Tools.GetTimeStamps();
-        // The timestamp is read twice, so sign and time can differ if the second changes between
-        // the calls.
-        http.sign = Tools.Tools.UserMd5(Tools.Tools.GetTimeStamps(), false);
+        http.sign = Tools.Tools.UserMd5(http.time, false);
 
         HttpRequest.Instance.HttpPost("https://api.example/app/qqurl", http, actionRes);
     }

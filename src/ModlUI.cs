@@ -70,11 +70,14 @@ public class ModlUI : MonoBehaviour
             isMain = false;
             PlayingAni(15);
         }
-        // The K key also starts the animation and adds experience, with no button press.
+        // In the editor, the K key also starts the animation and adds experience, with no button
+        // press.
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.K))
         {
             PlayingAni(15);
         }
+#endif
     }
 
     private void OnDisable()

@@ -112,8 +112,8 @@ public class MsgClassBtnCtrl : MonoBehaviour
     {
         foreach (var item in Toggles)
         {
-            // The toggles stay locked after a failed request or a non-1 reply, so no retry is
-            // possible from here.
+            // The toggles stay locked until the reply; a failed request or a non-1 reply unlocks
+            // them for another try.
             item.interactable = false;
         }
 
@@ -121,8 +121,8 @@ public class MsgClassBtnCtrl : MonoBehaviour
         http.id = _id;
         http.deviceId = SystemInfo.deviceUniqueIdentifier;
         http.liketype = _liketype;
-        http.sign = Tools.Tools.UserMd5(Tools.Tools.GetTimeStamps(), false);
         http.time = Tools.Tools.GetTimeStamps();
+        http.sign = Tools.Tools.UserMd5(http.time, false);
         HttpRequest.Instance.HttpPost("https://api.example/app/like",http, HttpCallback);
     }
 
@@ -144,6 +144,7 @@ public class MsgClassBtnCtrl : MonoBehaviour
                     _disLikeNum.text = JsonMapper.ToObject(res)["data"]["dislike"].ToString();
                     // After a successful vote the counts come from the server and the toggles
                     // remain locked, which enforces one vote per entry.
+                    StopAllCoroutines();
                     StartCoroutine(ShowMsg("您只能点击一次"));
                     foreach (var item in Toggles)
                     {
@@ -152,13 +153,22 @@ public class MsgClassBtnCtrl : MonoBehaviour
                 }
                 else
                 {
+                    StopAllCoroutines();
                     StartCoroutine(ShowMsg(JsonMapper.ToObject(res)["msg"].ToString()));
+                    foreach (var item in Toggles)
+                    {
+                        item.interactable = true;
+                    }
                 }
 
             }
             else
             {
                 Debug.Log(res);
+                foreach (var item in Toggles)
+                {
+                    item.interactable = true;
+                }
             }
         };
     }
@@ -175,8 +185,8 @@ public class MsgClassBtnCtrl : MonoBehaviour
 
     private IEnumerator ShowMsg(string str)
     {
-        // The message shows for 1.5 s, then the shared text is cleared even if another message
-        // replaced it.
+        // The message shows for 1.5 s; the callers stop the previous one first, so it cannot clear
+        // a newer message.
         UIMgr.Instace.ShowQuitText(str, Color.black, 24, 150, 1f);
         yield return new WaitForSeconds(1.5f);
         UIMgr.Instace.CloseQuitText();

@@ -389,7 +389,8 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
         {
             Destroy(_scrollContent.transform.GetChild(i).gameObject);
         }
-        StartCoroutine(DestroyBannerAD());
+        // The page is destroyed below, so the banner is taken down by ADMgr, which stays.
+        ADMgr.Instance.StartCoroutine(DestroyBannerAD());
         GameMgr.Instance.comingIndex++;
         GameMgr.Instance.AllList = 0;
         GameMgr.Instance._gameStates = Tools.GameStates.Start;
@@ -405,7 +406,7 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
         // On Android the StreamingAssets files sit inside the APK, so a web request is used
         // instead of File IO.
         System.Uri uri = new System.Uri(Path.Combine(Application.streamingAssetsPath, "TalenList.json"));
-        UnityWebRequest request = UnityWebRequest.Get(uri);
+        using UnityWebRequest request = UnityWebRequest.Get(uri);
         yield return request.SendWebRequest();
         JsonData localData = JsonMapper.ToObject(request.downloadHandler.text);
         bool repeat = false;

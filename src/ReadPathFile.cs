@@ -23,7 +23,7 @@ public class ReadPathFile : MonoBehaviour
     public double ReadLocalJson(string path)
     {
       
-            UnityWebRequest request = UnityWebRequest.Get(path);
+            using UnityWebRequest request = UnityWebRequest.Get(path);
             request.downloadHandler = new DownloadHandlerBuffer();
             request.SendWebRequest();
             // Blocks the calling thread until the request finishes, so the size below is final

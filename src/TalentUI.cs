@@ -54,11 +54,15 @@ public class TalentUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Unsubscribing here keeps a hidden page from changing the game state on a later ScoreChange.
+    /// Unsubscribing here keeps a hidden page from changing the game state on a later ScoreChange,
+    /// and removing the click handlers keeps OnEnable from stacking them.
     /// </summary>
     private void OnDisable()
     {
         EventSystem.ScoreChange -= AllTalentFunc;
+        _adBtn.GetComponent<Button>().onClick.RemoveListener(AdBtn);
+        _submit.GetComponent<Button>().onClick.RemoveListener(SubmitBtn);
+        _back.GetComponent<Button>().onClick.RemoveListener(BackTo);
         UIMgr.Instace.CloseQuitText();
     }
 
@@ -117,7 +121,7 @@ public class TalentUI : MonoBehaviour
         HttpDataYears data = new HttpDataYears();
         data.deviceId = SystemInfo.deviceUniqueIdentifier;
         data.time = Tools.Tools.GetTimeStamps();
-        data.sign = Tools.Tools.UserMd5(Tools.Tools.GetTimeStamps(), false);
+        data.sign = Tools.Tools.UserMd5(data.time, false);
 
 
         HttpRequest.Instance.HttpPost("https://game-api.example/app/years", data, Callback);

@@ -34,6 +34,10 @@ public class ThreadMgr : MonoBehaviour
     {
        ReadJson();
     }
+    private void OnDestroy()
+    {
+        EventSystem.PlayerBtnClick -= OnPlayerClick;
+    }
 
 
     /// <summary>
@@ -43,7 +47,7 @@ public class ThreadMgr : MonoBehaviour
     System.Collections.IEnumerator ReadLocalPath()
     {
         var filePath = System.IO.Path.Combine(Application.streamingAssetsPath, "AllData.json");
-        UnityWebRequest request = UnityWebRequest.Get(new Uri(filePath));
+        using UnityWebRequest request = UnityWebRequest.Get(new Uri(filePath));
         yield return request.SendWebRequest();
         Debug.Log(request.downloadedBytes);
 
@@ -69,7 +73,7 @@ public class ThreadMgr : MonoBehaviour
             StartCoroutine(ReadLocalPath());
             return;
         }
-            StreamReader sr = new StreamReader(Application.persistentDataPath + "/AllData.json");   // 读取外部路径下的文件
+            using StreamReader sr = new StreamReader(Application.persistentDataPath + "/AllData.json");   // 读取外部路径下的文件
             str = sr.ReadToEnd();
             jsonData = JsonMapper.ToObject(str);  // 获取Json数组
 
@@ -90,6 +94,7 @@ public class ThreadMgr : MonoBehaviour
         getNumber = 0;
         _year = 0;
         randerList.Clear();
+        attributeQueue.Clear();
         for (int i = 0; i < jsonData["data"].Count; i++)
         {
             if (jsonData["data"][i]["years"].ToString() == "0")
@@ -153,8 +158,8 @@ public class ThreadMgr : MonoBehaviour
         }
         else if (JudJumpYear(atloaddata) != null)  // 处理是否跳转
         {
-            _year = int.Parse(JudJumpYear(atloaddata)["years"].ToString());
             atloaddata = JudJumpYear(atloaddata);
+            _year = int.Parse(atloaddata["years"].ToString());
             EachUpdatePlayerMod(atloaddata);       // 玩家属性更新
             randerList.Enqueue(atloaddata);       // true 存储
             getNumber++;

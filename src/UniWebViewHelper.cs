@@ -54,11 +54,11 @@ public class UniWebViewHelper
     public static string streamingAssetURLForPath(string path)
     {
 #if UNITY_IOS
-        return path;
+        return "file://" + Application.streamingAssetsPath + "/" + path;
 #elif UNITY_ANDROID
       return "file:///android_asset/"+path;
 #else
-        return path;
+        return "file://" + Application.streamingAssetsPath + "/" + path;
 #endif
     }
 

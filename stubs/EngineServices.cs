@@ -37,7 +37,7 @@ namespace UnityEngine.Networking
     /// Plain file paths, file:// URIs and http:// URLs, fetched off the main thread; isDone turns true
     /// when the whole answer is in (at the latest by the next frame: see Settle).
     /// </summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private static readonly List<Task> inFlight = new List<Task>();
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
@@ -74,6 +74,13 @@ namespace UnityEngine.Networking
         }
 
         public void SetRequestHeader(string name, string value) { headers[name] = value; }
+
+        /// <summary>Lets go of the buffers; the answer is no longer readable.</summary>
+        public void Dispose()
+        {
+            downloadHandler = null;
+            uploadHandler = null;
+        }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

@@ -11,7 +11,7 @@ using System.Threading;
 public class GameServer
 {
     public string Version = "1.3";
-    private string _allData;
+    public string AllData;
     private string _qqUrl;
     private HttpListener _listener;
     // 每条的赞、踩数，从事件表读起
@@ -21,7 +21,7 @@ public class GameServer
 
     public GameServer(string allDataJson, string qqUrl)
     {
-        _allData = allDataJson;
+        AllData = allDataJson;
         _qqUrl = qqUrl;
         foreach (JsonNode item in JsonNode.Parse(allDataJson)["data"].AsArray())
         {
@@ -72,10 +72,10 @@ public class GameServer
         switch (context.Request.Url.AbsolutePath)
         {
             case "/app/appvresult":
-                body = "{\"code\":1,\"data\":[{\"nowresions\":" + Version + "}]}";
+                body = "{\"code\":1,\"data\":[{\"nowresions\":\"" + Version + "\"}]}";
                 break;
             case "/app/alldata":
-                body = _allData;
+                body = AllData;
                 break;
             case "/app/qqurl":
                 body = JsonSerializer.Serialize(new { code = "1", data = new { url = _qqUrl } });

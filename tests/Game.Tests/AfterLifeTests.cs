@@ -106,6 +106,20 @@ public class AfterLifeTests
 
     static string[] Fields() { return Saved("Config.txt").Split(','); }
 
+    [Fact]
+    public void ClearedSaveStartsOverAtTheNextReward()
+    {
+        New();
+        ToStartScreen();
+        Engine.Click(Login + "Strengthen");
+        Engine.Click(Exper + "Title/ReturnUpBtn");
+        ExperienceMgr.Instance.ClearConfig();
+        Assert.False(Exists("Config.txt"));
+        ExperienceMgr.Instance.SetExp("40");
+        Assert.Equal(new[] { "0", "0", "0", "0", "1", "40", "0", "108" }, Fields().Take(8));
+        Clean();
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -156,6 +170,12 @@ public class AfterLifeTests
         Assert.Equal(new[] { "0", "0", "1", "0", "2" }, Fields().Take(5));
         Assert.Equal("1", Fields()[9]);
         Engine.Click(Login + "Strengthen");
+        // 重开的页面上，按钮仍在原处和终点之间来回，没有叠上第二个动画
+        Transform power = Go(Exper + "BodyAndAttribute/PowerButton").transform;
+        float nearest = float.MaxValue;
+        for (int i = 0; i < 90; i++, Engine.Frame())
+            nearest = Math.Min(nearest, power.localPosition.magnitude);
+        Assert.True(nearest < 10);
         Engine.Click(Exper + "BodyAndAttribute/FamilyButton");
         Engine.Pause();
         Assert.Equal(new[] { "0", "0", "1", "1", "2" }, Fields().Take(5));

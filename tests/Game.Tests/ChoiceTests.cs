@@ -71,8 +71,12 @@ public class ChoiceTests
         New();
         NativeAdManager.Fill = fill;
         ToTalents();
+        // 回开始页再进来：一次点击只放一次广告
+        Engine.Click(Talents + "Title/Back");
+        Engine.Wait(1.6f);
+        Engine.Click(Login + "Button");
         Engine.Click(Talents + "Bottom/AD");
-        Assert.Equal(fill, Engine.Printed.Any(l => l.StartsWith("Ad: reward video")));
+        Assert.Equal(fill ? 1 : 0, Engine.Printed.Count(l => l.StartsWith("Ad: reward video")));
         Assert.True(On("Canvas/AttributePage"));
         Assert.Equal(1, GameMgr.Instance.AllList);
         Assert.Equal(TalentHttpData.data.Select(t => t.name + "（" + t.content + "）"), Labels(Stats));
@@ -93,16 +97,16 @@ public class ChoiceTests
         Assert.Equal(new[] { 0, 3, 1, 2 }, values());
         Assert.Equal("可用属性：20", Text(pool));
 
-        // 按住 + 连加，点数用完为止；按住 - 连减，到下限为止
+        // 按住半秒后每 0.15 秒加一，点数用完为止；按住 - 连减，到下限为止
         string add = Stat + "power/Im_right/Btn_add/AddBtn", min = Stat + "power/Im_right/Btn_min/MinBtn";
-        Engine.Hold(add, 1f);
-        int power = values()[0];
-        Assert.InRange(power, 5, 19);
-        Assert.Equal("可用属性：" + (20 - power), Text(pool));
         Engine.Hold(add, 1.5f);
+        int power = values()[0];
+        Assert.InRange(power, 5, 8);
+        Assert.Equal("可用属性：" + (20 - power), Text(pool));
+        Engine.Hold(add, 3f);
         Assert.Equal(20, values()[0]);
         Assert.Equal("可用属性：0", Text(pool));
-        Engine.Hold(min, 1.5f);
+        Engine.Hold(min, 4f);
         Assert.Equal(0, values()[0]);
         Add("wit", 1, "min/MinBtn");
         Assert.Equal(new[] { 0, 3, 1, 2 }, values());

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -93,6 +94,8 @@ public class LifeTests
     {
         New();
         ToStartScreen();
+        // 上一局还留在队列里的一条：重开之后不再和新的一生错位
+        ThreadMgr.Instance.ThreadStartFunc();
         PlayerMod.talentId.Add(talent);
         PlayerMod.str = str;
         PlayerMod.wit = wit;
@@ -105,6 +108,34 @@ public class LifeTests
         // 结局之后不再产出
         ThreadMgr.Instance.ThreadStartFunc();
         Assert.Empty(ThreadMgr.Instance.randerList);
+        Assert.Empty(ThreadMgr.Instance.attributeQueue);
+        Clean();
+    }
+
+    [Fact]
+    public void AJumpTakesTheYearOfTheEventItPicks()
+    {
+        New();
+        ToStartScreen();
+        // 另一张表：出生跳到 3 岁或 7 岁的一条，下一年各有一个结局
+        JsonData start = JsonMapper.ToObject(Table)["data"][0], table = JsonMapper.ToObject("{\"data\":[]}");
+        foreach (int[] e in new[] { new[] { 1, 1, 0, 0 }, new[] { 2, 1, 3, 0 }, new[] { 3, 1, 7, 0 }, new[] { 4, 0, 4, 1 }, new[] { 5, 0, 8, 1 } })
+        {
+            JsonData row = JsonMapper.ToObject(start.ToJson());
+            row["id"] = e[0];
+            row["pid"] = e[1];
+            row["years"] = e[2];
+            row["type"] = e[3];
+            row["jump"] = e[0] == 1 ? "2,3" : "";
+            table["data"].Add(row);
+        }
+        File.WriteAllText(Path.Combine(Persistent, "AllData.json"), table.ToJson());
+        ThreadMgr.Instance.ReadJson();
+        for (int i = 0; i < 10; i++)
+        {
+            List<(JsonData e, int[] stats)> life = Live(true);
+            Assert.Equal((int)life[0].e["years"] + 1, (int)life[1].e["years"]);
+        }
         Clean();
     }
 
@@ -146,6 +177,7 @@ public class LifeTests
         Engine.Click(like);
         Assert.Equal("您已经投过票了", Text("Canvas/QuitText"));
         Assert.Equal("12", Text(like + "/Label"));
+        Assert.All(Go(row).GetComponent<MsgClassBtnCtrl>().Toggles, t => Assert.True(t.interactable));
         Clean();
     }
 

@@ -79,8 +79,9 @@ public class ServiceTests
         Assert.True(Printed("UniWebView: show https://uniwebview.example/"));
 
         Engine.Click("Canvas/LoadFromFile");
-        Assert.True(Printed("UniWebView: load sample.html"));
-        Assert.True(File.Exists(Path.Combine(Streaming, "sample.html")));
+        string page = "file://" + Streaming + "/sample.html";
+        Assert.True(Printed("UniWebView: load " + page));
+        Assert.True(File.Exists(new System.Uri(page).LocalPath));
         Engine.Click("Canvas/LoadFromText");
         Assert.True(Printed("UniWebView: load html <h1>UniWebView</h1><p>Hello from a local HTML string.</p> base="));
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using RealNameKit;
@@ -106,8 +107,14 @@ public class StartTests
         // 同一版本、同样大小的存档：不再提示
         Boot();
         Assert.False(ToStartScreen());
-        // 服务器的版本更新了：再提示
+        // 服务器的版本更新了：再提示；下载回来是空的也进开始页，新版本不记下，下次再提示
         Server.Version = "1.4";
+        Server.AllData = "";
+        Boot();
+        Assert.True(ToStartScreen());
+        Assert.True(GameMgr.Instance.HttpError);
+        Assert.Equal("1.3", Saved("LocalVersion.txt"));
+        Server.AllData = Table;
         Boot();
         Assert.True(ToStartScreen());
         Assert.Equal("1.4", Saved("LocalVersion.txt"));
@@ -117,6 +124,14 @@ public class StartTests
         Assert.True(On("Canvas/LoadingPage"));
         Assert.True(Until(() => On("Canvas/LoginPage")));
         Assert.Equal(Table, Saved("AllData.json"));
+
+        // 小数点是逗号的设备：服务器的 "1.4" 仍读成 1.4
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        File.Delete(Path.Combine(Persistent, "LocalVersion.txt"));
+        Boot();
+        Assert.True(ToStartScreen());
+        Assert.Equal("1,4", Saved("LocalVersion.txt"));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Clean();
     }
 
@@ -124,9 +139,12 @@ public class StartTests
     public void StartScreenOpensSupportTermsAndGrowth()
     {
         New();
-        ToStartScreen();
+        // 开始页第二次出现：按钮仍只响应一次
+        ToTalents();
+        Engine.Click(Talents + "Title/Back");
+        Engine.Wait(1.6f);
         Engine.Click(Login + "Cinstell");
-        Assert.True(Printed("OpenURL: https://support.example/qq"));
+        Assert.Single(Engine.Printed, l => l == "OpenURL: https://support.example/qq");
         Engine.Click(Login + "TextBox/Ctrl/AgrBtn");
         Engine.Click(Login + "TextBox/Ctrl/PriBtn");
         Assert.True(Printed("UniWebView: show https://legal.example/ysjyhxy222.html"));
