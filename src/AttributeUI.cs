@@ -219,7 +219,7 @@ public class AttributeUI : MonoBehaviour
     void WorldIndex(int id) 
     {
         //id完整版进行取余相当于 id/1000000
-        int i = id / 0x000F4240 ;
+        int i = id / 1000000;
         // Integer division drops the low six digits: id 2000001 gives world 2, and 3000123 gives
         // 3. CutToUi reacts only to 1, 2 and 3.
         GameMgr.Instance.WorldIndex = i;
@@ -514,21 +514,20 @@ public class AttributeUI : MonoBehaviour
         // Random.Range(int, int) excludes its maximum, so each of the first three draws takes at
         // most pool − 1. Family gets the rest, and the pool ends at 0. With a pool of 0, every
         // draw is 0.
-        int num1 = UnityEngine.Random.Range(0, everyAtt);
-        power = expPower + num1;
-        everyAtt -= num1;
+        int powerDraw = UnityEngine.Random.Range(0, everyAtt);
+        power = expPower + powerDraw;
+        everyAtt -= powerDraw;
 
-        int num2 = UnityEngine.Random.Range(0, everyAtt);
-        wit = expWisdom + num2;
-        everyAtt -= num2;
+        int witDraw = UnityEngine.Random.Range(0, everyAtt);
+        wit = expWisdom + witDraw;
+        everyAtt -= witDraw;
 
-        int num3 = UnityEngine.Random.Range(0, everyAtt);
-        magic = expPhysique + num3;
-        everyAtt -= num3;
+        int magicDraw = UnityEngine.Random.Range(0, everyAtt);
+        magic = expPhysique + magicDraw;
+        everyAtt -= magicDraw;
 
-        int num = everyAtt;
-        fam = expFamily + num;
-        everyAtt -= num;
+        fam = expFamily + everyAtt;
+        everyAtt = 0;
     }
     /// <summary>
     /// Both branches overwrite the file with the value as text.

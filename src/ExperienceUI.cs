@@ -369,14 +369,14 @@ public class ExperienceUI : MonoBehaviour
     /// <summary>
     /// 方法
     /// </summary>
-    /// <param name="b"></param>
-    private void UpdateProgressExp(int b)
+    /// <param name="overUseExp"></param>
+    private void UpdateProgressExp(int overUseExp)
     {
         nowLevel++;
         attribute++;
         var exp = ExperienceMgr.Instance.GetAllExperience(nowLevel);
         upgradeProgressExp = exp;
-        useProgressExp = b;
+        useProgressExp = overUseExp;
     }
 
     /// <summary>

@@ -203,7 +203,7 @@ public class LoadingUI : MonoBehaviour
         using UnityWebRequest request = UnityWebRequest.Get(uri);
         yield return request.SendWebRequest();
         JsonData _jsonData = JsonMapper.ToObject(request.downloadHandler.text);
-        bool state = false;
+        bool repeat = false;
 
         // Picks ten distinct talents, never hidden ones. Skipped picks decrement i to retry, so
         // the loop runs until ten are found. The last two entries can never be picked.
@@ -218,20 +218,20 @@ public class LoadingUI : MonoBehaviour
             }
             if (TalentHttpData.data.Count > 0)
             {
-                for (int sum = 0; sum < TalentHttpData.data.Count; sum++)
+                for (int j = 0; j < TalentHttpData.data.Count; j++)
                 {
-                    if (TalentHttpData.data[sum].id == int.Parse(_jsonData[index]["id"].ToString()))
+                    if (TalentHttpData.data[j].id == int.Parse(_jsonData[index]["id"].ToString()))
                     {
-                        state = true;
+                        repeat = true;
                         break;
                     }
                 }
             }
 
-            if (state)
+            if (repeat)
             {
                 i--;
-                state = false;
+                repeat = false;
                 continue;
             }
 
@@ -351,9 +351,9 @@ public class LoadingUI : MonoBehaviour
         File.WriteAllText(_memoryEventData, version.ToString());
         var online = ReadPathFile.Instance.ReadLocalJson(savePath, "online");
         // Response size in KB, rounded up. Example: 2049 characters gives 3.
-        var b = Math.Ceiling(res.Length / 1024.0);
+        var responseKb = Math.Ceiling(res.Length / 1024.0);
         // Downloads again while the size recorded in the file is smaller than what was received.
-        if (online < b)
+        if (online < responseKb)
         {
             GetAllData();
         }

@@ -121,21 +121,21 @@ public class ModlUI : MonoBehaviour
                 _rightBtn.GetComponent<Image>().sprite = _fantasySprites[1];
                 _bg.GetComponent<Image>().sprite = _fantasySprites[2];
                 _mulImage.GetComponent<Image>().sprite = _mulSprites[1];
-                Color col;
-                ColorUtility.TryParseHtmlString("#876435", out col);
-                _contentComponent.GetComponent<Text>().color = col;
-                Color tt;
-                ColorUtility.TryParseHtmlString("#403e3e", out tt);
-                _titleComponent.GetComponent<Outline>().effectColor = tt;
+                Color fantasyContentColor;
+                ColorUtility.TryParseHtmlString("#876435", out fantasyContentColor);
+                _contentComponent.GetComponent<Text>().color = fantasyContentColor;
+                Color fantasyOutlineColor;
+                ColorUtility.TryParseHtmlString("#403e3e", out fantasyOutlineColor);
+                _titleComponent.GetComponent<Outline>().effectColor = fantasyOutlineColor;
                 break;
             case 2:
                 _leftBtn.GetComponent<Image>().sprite = _xiuXianSprites[0];
                 _rightBtn.GetComponent<Image>().sprite = _xiuXianSprites[1];
                 _bg.GetComponent<Image>().sprite = _xiuXianSprites[2];
                 _mulImage.GetComponent<Image>().sprite = _mulSprites[2];
-                Color ttt;
-                ColorUtility.TryParseHtmlString("#876435", out ttt);
-                _contentComponent.GetComponent<Text>().color = ttt;
+                Color xiuXianContentColor;
+                ColorUtility.TryParseHtmlString("#876435", out xiuXianContentColor);
+                _contentComponent.GetComponent<Text>().color = xiuXianContentColor;
                 _titleComponent.GetComponent<Outline>().enabled = false;
                 break;
             case 3:
@@ -143,12 +143,12 @@ public class ModlUI : MonoBehaviour
                 _rightBtn.GetComponent<Image>().sprite = _citySprites[1];
                 _bg.GetComponent<Image>().sprite = _citySprites[2];
                 _mulImage.GetComponent<Image>().sprite = _mulSprites[0];
-                Color tttt;
-                ColorUtility.TryParseHtmlString("#ffffff", out tttt);
-                _contentComponent.GetComponent<Text>().color = tttt;
-                Color ttttt;
-                ColorUtility.TryParseHtmlString("#415f90", out ttttt);
-                _titleComponent.GetComponent<Outline>().effectColor = ttttt;
+                Color cityContentColor;
+                ColorUtility.TryParseHtmlString("#ffffff", out cityContentColor);
+                _contentComponent.GetComponent<Text>().color = cityContentColor;
+                Color cityOutlineColor;
+                ColorUtility.TryParseHtmlString("#415f90", out cityOutlineColor);
+                _titleComponent.GetComponent<Outline>().effectColor = cityOutlineColor;
                 break;
         }
     }

@@ -264,14 +264,14 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
             _msgClass_content.text = data["content"].ToString();
             // The template texts are set before Instantiate, so the copy carries them. The
             // template is reused for every row.
-            MsgClassBtnCtrl _has = Instantiate(_msgClass, _scrollContent.transform).GetComponent<MsgClassBtnCtrl>();
+            MsgClassBtnCtrl msgCtrl = Instantiate(_msgClass, _scrollContent.transform).GetComponent<MsgClassBtnCtrl>();
             if (data["author"].ToString() != "")
             {
-                _has._has.gameObject.SetActive(true);
-                _has._authorText.text = string.Format("来自制作者：{0}", data["author"].ToString());
-                _has._disLikeNum.text = data["dislike"].ToString();
-                _has._likeNum.text = data["like"].ToString();
-                _has._id = int.Parse(data["id"].ToString());
+                msgCtrl._has.gameObject.SetActive(true);
+                msgCtrl._authorText.text = string.Format("来自制作者：{0}", data["author"].ToString());
+                msgCtrl._disLikeNum.text = data["dislike"].ToString();
+                msgCtrl._likeNum.text = data["like"].ToString();
+                msgCtrl._id = int.Parse(data["id"].ToString());
             }
         }
         else
@@ -288,14 +288,14 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
             _msgClass_btn_yes_text.text = itemYes[0];
             _msgClass_btn_no_text.text = itemNo[0];
             GameObject _go = Instantiate(_msgClass_btn, _scrollContent.transform);
-            MsgClassBtnCtrl _has = _go.GetComponent<MsgClassBtnCtrl>();
+            MsgClassBtnCtrl msgCtrl = _go.GetComponent<MsgClassBtnCtrl>();
             if (data["author"].ToString() != "")
             {
-                _has._has.gameObject.SetActive(true);
-                _has._authorText.text = string.Format("来自制作者：{0}", data["author"].ToString());
-                _has._disLikeNum.text = data["dislike"].ToString();
-                _has._likeNum.text = data["like"].ToString();
-                _has._id = int.Parse(data["id"].ToString());
+                msgCtrl._has.gameObject.SetActive(true);
+                msgCtrl._authorText.text = string.Format("来自制作者：{0}", data["author"].ToString());
+                msgCtrl._disLikeNum.text = data["dislike"].ToString();
+                msgCtrl._likeNum.text = data["like"].ToString();
+                msgCtrl._id = int.Parse(data["id"].ToString());
             }
             _go.transform.Find("Ctrl/Yes_Btn").GetComponent<Button>().onClick.AddListener(ClickBtnYes);
             _go.transform.Find("Ctrl/No_Btn").GetComponent<Button>().onClick.AddListener(ClickBtnNo);

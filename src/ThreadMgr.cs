@@ -180,14 +180,14 @@ public class ThreadMgr : MonoBehaviour
         // '-'.
         if (!atloaddata["yes"].ToString().Equals("")||!atloaddata["no"].ToString().Equals(""))
         {
-            JsonData jsonData1 = ExclButton(atloaddata)[0]; // 是
-            JsonData jsonData2 = ExclButton(atloaddata)[1]; // 否
+            JsonData yesData = ExclButton(atloaddata)[0]; // 是
+            JsonData noData = ExclButton(atloaddata)[1]; // 否
             if (playerChose)
             {
-                return jsonData1;
+                return yesData;
             }
             else
-                return jsonData2;
+                return noData;
         }
         return null;
     }
