@@ -49,17 +49,17 @@ public class CutToUi : MonoBehaviour
     void OpenXiuXianFun()
     {
         // The Animator is taken from child 0, which must be the spawned prefab.
-        transform.gameObject.transform.GetChild(0).GetComponent<Animator>().SetBool("IsOpen", true);
+        transform.GetChild(0).GetComponent<Animator>().SetBool("IsOpen", true);
         GameMgr.Instance.LoadingIcon.SetActive(false);
     }
     void OpenFantasyFunc()
     {
-        transform.gameObject.transform.GetChild(0).GetComponent<Animator>().SetBool("IsOpen", true);
+        transform.GetChild(0).GetComponent<Animator>().SetBool("IsOpen", true);
         GameMgr.Instance.LoadingIcon.SetActive(false);
     }
     void OpenCityFunc()
     {
-        transform.gameObject.transform.GetChild(0).GetComponent<Animator>().SetBool("IsOpen", true);
+        transform.GetChild(0).GetComponent<Animator>().SetBool("IsOpen", true);
         GameMgr.Instance.LoadingIcon.SetActive(false);
     }
 

@@ -13,7 +13,7 @@ public class EndingBtnCtrl : MonoBehaviour
     }
     private void SheraBtn()
     {
-        GameObject go = Instantiate(_endingPage, transform.parent.transform);
+        Instantiate(_endingPage, transform.parent);
     }
 
     private void RestartBtn()

@@ -31,7 +31,7 @@ public class ExperienceBezierObj : MonoBehaviour
     IEnumerator TrailTime()
     {
         yield return new WaitForSecondsRealtime(0.05f);
-        transform.gameObject.transform.GetChild(0).transform.GetComponent<TrailRenderer>().time = 0.2f;
+        transform.GetChild(0).GetComponent<TrailRenderer>().time = 0.2f;
     }
     private void Show()
     {
@@ -46,7 +46,7 @@ public class ExperienceBezierObj : MonoBehaviour
         this.transform.localPosition = changePos;
         if (Vector3.Distance(this.transform.localPosition,enPos)<=0|| startTime > time)
         {
-            transform.gameObject.transform.GetChild(0).transform.GetComponent<TrailRenderer>().time = 0;
+            transform.GetChild(0).GetComponent<TrailRenderer>().time = 0;
             this.gameObject.SetActive(false);
             // Resetting the timer lets the object replay the flight when it is reactivated.
             startTime = 0;

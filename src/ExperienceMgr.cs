@@ -21,7 +21,7 @@ public class ExperienceMgr : MonoBehaviour
     {
         Inst = this;
         // Config.txt holds one comma-separated line of fields.
-        ConfigPath = string.Format("{0}/" + "Config.txt", Application.persistentDataPath);
+        ConfigPath = string.Format("{0}/Config.txt", Application.persistentDataPath);
         Debug.Log(ConfigPath);
         ReadConfig();
         temp = "0";
@@ -126,13 +126,13 @@ public class ExperienceMgr : MonoBehaviour
             _property.Add(GetAllExperience(1).ToString()); //最大经验
             _property.Add("1");  // 敏捷
             _property.Add("1"); // 1、魅力
-            _property.Add(System.DateTime.Now.ToString()); //创建时间 当前时间
-            _property.Add(System.DateTime.Today.AddHours(24).ToString()); //当前时间
+            _property.Add(DateTime.Now.ToString()); //创建时间 当前时间
+            _property.Add(DateTime.Today.AddHours(24).ToString()); //当前时间
             WriteConfig(_property);
         }
         else
         {
-            Instance.Properties[5] = value.ToString();
+            Instance.Properties[5] = value;
             WriteConfig(Properties);
         }
     }

@@ -32,7 +32,7 @@ public class ExperienceUI : MonoBehaviour
     /// <summary>
     /// 移动动画文件
     /// </summary>
-    DG.Tweening.Tween powerTween, wisdomTween, physiqueTween, familyTween;
+    Tween powerTween, wisdomTween, physiqueTween, familyTween;
     Text powerTxt, wisdomTxt, physiqueTxt, familyTxt;
     int powerAtt, wisdomAtt, physiqueAtt, familyAtt;
     Slider progressBar;//下一阶段灵元值
@@ -292,9 +292,8 @@ public class ExperienceUI : MonoBehaviour
             // move.
             if (unExperience < upgradeProgressExp / 100)
             {
-                var acceptUnExp = unExperience;
-                unExperience -= unExperience;
-                useProgressExp += acceptUnExp;
+                useProgressExp += unExperience;
+                unExperience = 0;
             }
             else
             {
@@ -374,8 +373,7 @@ public class ExperienceUI : MonoBehaviour
     {
         nowLevel++;
         attribute++;
-        var exp = ExperienceMgr.Instance.GetAllExperience(nowLevel);
-        upgradeProgressExp = exp;
+        upgradeProgressExp = ExperienceMgr.Instance.GetAllExperience(nowLevel);
         useProgressExp = overUseExp;
     }
 
@@ -393,8 +391,7 @@ public class ExperienceUI : MonoBehaviour
             attribute = 1;
             // The first daily refresh is set to next midnight.
             _upDateTime = DateTime.Today.AddHours(24);
-            var exp = ExperienceMgr.Instance.GetAllExperience(nowLevel);
-            upgradeProgressExp = exp;
+            upgradeProgressExp = ExperienceMgr.Instance.GetAllExperience(nowLevel);
             _unUsedTime = DateTime.Now;
             // temp is a numeric string when present; null counts as no experience.
             unExperience = ExperienceMgr.Instance.temp == null ? 0 : int.Parse(ExperienceMgr.Instance.temp);
@@ -531,7 +528,7 @@ public class ExperienceUI : MonoBehaviour
     {
         // Start point is randomized within a sixth of screen width to the right and a twentieth of
         // screen height downward, in local units.
-        return new Vector3(UnityEngine.Random.Range(startPos.x, (startPos.x + UnityEngine.Screen.width / 6)), UnityEngine.Random.Range(startPos.y - UnityEngine.Screen.height / 20, startPos.y), startPos.z);
+        return new Vector3(UnityEngine.Random.Range(startPos.x, (startPos.x + Screen.width / 6)), UnityEngine.Random.Range(startPos.y - Screen.height / 20, startPos.y), startPos.z);
     }
 
     /// <summary>

@@ -102,7 +102,7 @@ public class ModlUI : MonoBehaviour
         _rightBtn.GetComponent<Button>().onClick.AddListener(RightBtnListener);
 
         // Start hidden and scaled to zero; OpenModal shows it and grows it back to full size.
-        this.transform.gameObject.SetActive(false);
+        gameObject.SetActive(false);
         _bg.transform.localScale = new Vector3(0, 0, 0);
 
         // World 1, 2 and 3 pick a sprite set; any other index keeps the prefab look. Each list
@@ -201,7 +201,7 @@ public class ModlUI : MonoBehaviour
     /// </summary>
     public void OpenModal()
     {
-        this.transform.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         _bg.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
     }
 
@@ -212,7 +212,7 @@ public class ModlUI : MonoBehaviour
     {
         _bg.transform.DOScale(new Vector3(0, 0, 0), 0.5f).OnComplete(delegate 
         { 
-            this.transform.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         });
     }
 
@@ -222,7 +222,7 @@ public class ModlUI : MonoBehaviour
     /// <param name="time"></param>
     public void DestroyModal(float time = 0)
     {
-        Destroy(this.gameObject, time);
+        Destroy(gameObject, time);
     }
 
     // 广告窗口关闭之后的事件
@@ -307,7 +307,7 @@ public class ModlUI : MonoBehaviour
         if (!oneOrThree)
         {
             // The multiplier image grows only for the triple grant.
-            _mulImage.GetComponent<Image>().transform.DOScale(new Vector3(1, 1, 1), 0.5f);
+            _mulImage.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
         }
         // Integer division may fall short; e.g. 10 to 30 over 6 steps gives steps of 3, reaching
         // 28, so the final value is set directly after the loop.

@@ -76,8 +76,8 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
         _agi = _titleClass.transform.Find("agi/Num").GetComponent<Text>();
         _charm = _titleClass.transform.Find("charm/Num").GetComponent<Text>();
         _click_bg = transform.Find("Clcik_bg").gameObject;
-        strPos = transform.parent.transform.Find("StartPoint").transform;
-        curPos = transform.parent.transform.Find("CurvePoint").transform;
+        strPos = transform.parent.Find("StartPoint");
+        curPos = transform.parent.Find("CurvePoint");
         popoObj = transform.GetComponent<AttAniPool>();
     }
 
@@ -636,13 +636,11 @@ public class PlayingUI : MonoBehaviour, IPointerClickHandler
 
     public Vector3 GetStrPos(Vector3 worldStrPos)
     {
-        Vector3 strPos = transform.InverseTransformPoint(worldStrPos);
-        return strPos;
+        return transform.InverseTransformPoint(worldStrPos);
     }
     public Vector3 GetEndPos(Vector3 worldEndPos)
     {
-        Vector3 endPos = transform.InverseTransformPoint(worldEndPos);
-        return endPos;
+        return transform.InverseTransformPoint(worldEndPos);
     }
 
     #region 文案气泡

@@ -52,7 +52,7 @@ public class ReadPathFile : MonoBehaviour
             {
                 // Counts the UTF-8 encoding of the decoded text, which can differ from the byte
                 // count on disk.
-                byte[] _fileBytes = System.Text.Encoding.UTF8.GetBytes(loadReader.ReadToEnd());
+                byte[] _fileBytes = Encoding.UTF8.GetBytes(loadReader.ReadToEnd());
                 Debug.Log(Math.Ceiling(_fileBytes.Length / 1024.0).ToString()+ "Local");
                 return (Math.Ceiling(_fileBytes.Length / 1024.0));
             }

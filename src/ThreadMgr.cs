@@ -44,9 +44,9 @@ public class ThreadMgr : MonoBehaviour
     /// Streaming assets are read through UnityWebRequest because on some platforms, such as
     /// Android, they sit inside the package and System.IO cannot open them.
     /// </summary>
-    System.Collections.IEnumerator ReadLocalPath()
+    IEnumerator ReadLocalPath()
     {
-        var filePath = System.IO.Path.Combine(Application.streamingAssetsPath, "AllData.json");
+        var filePath = Path.Combine(Application.streamingAssetsPath, "AllData.json");
         using UnityWebRequest request = UnityWebRequest.Get(new Uri(filePath));
         yield return request.SendWebRequest();
         Debug.Log(request.downloadedBytes);
@@ -68,7 +68,7 @@ public class ThreadMgr : MonoBehaviour
     {
         // The downloaded copy in persistentDataPath takes precedence. The bundled file is used
         // only after an HTTP error or when no copy exists.
-        if (GameMgr.Instance.HttpError || !System.IO.File.Exists(Application.persistentDataPath + "/AllData.json")) //  判空，查看persistentDataPath是否有Json
+        if (GameMgr.Instance.HttpError || !File.Exists(Application.persistentDataPath + "/AllData.json")) //  判空，查看persistentDataPath是否有Json
         {
             StartCoroutine(ReadLocalPath());
             return;
@@ -131,7 +131,7 @@ public class ThreadMgr : MonoBehaviour
     /// <summary>
     /// The current event. Each step derives the next event from it.
     /// </summary>
-    LitJson.JsonData atloaddata;
+    JsonData atloaddata;
 
     bool buttonRander;
     bool playerChose;

@@ -32,13 +32,13 @@ public class UIMgr : MonoBehaviour
         // The most recent Awake becomes the instance.
         Inst = this;
         // Must run in Awake because the debug window's ClearLog uses _debugObj.
-        Instace.CreateDebugWindow();
+        CreateDebugWindow();
     }
 
     void Start()
     {
         _quitText = transform.Find("QuitText").gameObject;
-        _pos = _quitText.gameObject.transform.localPosition;
+        _pos = _quitText.transform.localPosition;
     }
 
 
@@ -122,8 +122,7 @@ public class UIMgr : MonoBehaviour
 
     public ModlUI CreateMoeal()
     {
-        var Moeal = Instantiate(_modal, transform);
-        return Moeal.GetComponent<ModlUI>();
+        return Instantiate(_modal, transform).GetComponent<ModlUI>();
     }
 
     public void OpenExperPage()
@@ -154,11 +153,11 @@ public class UIMgr : MonoBehaviour
         if (_curLoading == null)
         {
             _curLoading = Instantiate(_writeingPage, transform);
-            _curLoading.gameObject.SetActive(true);
+            _curLoading.SetActive(true);
         }
         else
         {
-            _curLoading.gameObject.SetActive(true);
+            _curLoading.SetActive(true);
         }
     }
 
@@ -167,7 +166,7 @@ public class UIMgr : MonoBehaviour
     /// </summary>
     public void CloseLoadingPage()
     {
-        _curLoading.gameObject.SetActive(false);
+        _curLoading.SetActive(false);
     }
 
 

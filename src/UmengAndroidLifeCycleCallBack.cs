@@ -6,7 +6,7 @@ public class UmengAndroidLifeCycleCallBack : MonoBehaviour
     void Awake()
     {
         // Kept across scene loads so pause and resume are always forwarded.
-        DontDestroyOnLoad(transform.gameObject);
+        DontDestroyOnLoad(gameObject);
     }
 
     void OnApplicationPause(bool isPause)

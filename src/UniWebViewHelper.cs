@@ -40,7 +40,7 @@ public class UniWebViewHelper
     {
         get
         {
-            return (int)1;
+            return 1;
         }
     }
 
