@@ -39,7 +39,7 @@ public class HttpRequest : MonoBehaviour
 
     IEnumerator Post(string url, string json, Action<bool, string> callback)
     {
-        UnityWebRequest request = new UnityWebRequest(url, "POST");
+        using UnityWebRequest request = new UnityWebRequest(url, "POST");
         request.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(json));
         request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
@@ -65,7 +65,7 @@ public class HttpRequest : MonoBehaviour
 
     IEnumerator Get(string url, string method, Action<bool, string> callback)
     {
-        UnityWebRequest request = new UnityWebRequest(url, method);
+        using UnityWebRequest request = new UnityWebRequest(url, method);
         request.downloadHandler = new DownloadHandlerBuffer();
         request.SendWebRequest();
         while (!request.isDone)
